@@ -1,0 +1,9 @@
+using UnityEngine.Networking;
+using UnityEngine;
+
+public class AutoLobbyFinder : MonoBehaviour
+{
+
+	NetworkLobbyManager lobbyManager;
+
+}
