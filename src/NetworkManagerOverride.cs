@@ -23,7 +23,7 @@ public class NetworkManagerOverride : NetworkLobbyManager
 		{
 			Start();
 		}
-		if (!onRedTeam)
+		if (onRedTeam)
 		{
 			return redSpawnLocations[Random.Range(0, redSpawnLocations.Length)].transform.position;
 		}

@@ -48,4 +48,27 @@ public class GameTests
 		Step();
 		Assert.Equal("ValdeZoIntroScene", Scenes.current);
 	}
+
+	static GameObject Local => ClientScene.localPlayer;
+	static GameObject Remote => GameObject.FindGameObjectsWithTag("Player").Single(p => p != Local);
+
+	static Vector3[] Spawns(string tag) => GameObject.FindGameObjectsWithTag(tag).Select(g => g.transform.position).ToArray();
+
+	[Fact]
+	public void JoiningPlayersAlternateTeamsOnTheirOwnSpawnsAndOneLobbyManagerStays()
+	{
+		Load("GameScene");
+		Step();
+		Assert.False(Local.GetComponent<FlagPositionSync>().onRedTeam);
+		Assert.Contains(Local.transform.position, Spawns("SpawnLocationB"));
+		Assert.Equal(Color.blue, Local.GetComponent<SpriteRenderer>().color);
+		Assert.True(Remote.GetComponent<FlagPositionSync>().onRedTeam);
+		Assert.Contains(Remote.transform.position, Spawns("SpawnLocationR"));
+		Assert.Equal(Color.red, Remote.GetComponent<SpriteRenderer>().color);
+
+		GameObject second = new GameObject("LobbyManager") { tag = "LobbyManager" };
+		second.AddComponent<NetworkManagerOverride>();
+		Step();
+		Assert.Single(GameObject.FindGameObjectsWithTag("LobbyManager"));
+	}
 }
