@@ -82,8 +82,8 @@ public static class Scenes
 			Make("SpawnLocationR", 300, y).tag = "SpawnLocationR";
 		}
 		Circle(Make("Ground", 0, 0), 800, Standable);
-		Circle(Make("Mud", 0, 350), 120, Mud);
-		Circle(Make("Pillar", 0, -350), 60, 0).isTrigger = false;
+		Circle(Make("Mud", -400, 60), 40, Mud);
+		Circle(Make("Pillar", -150, -200), 60, 0).isTrigger = false;
 		GameObject trail = Make("FlagTrail", 0, 0).MakePrefab();
 		trail.AddComponent<SpriteRenderer>();
 		trail.AddComponent<FadesOut>();

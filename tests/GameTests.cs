@@ -117,7 +117,7 @@ public class GameTests
 
 		Load("GameScene");
 		Step();
-		Place(Local, 0, 350);
+		Place(Local, -400, 60);
 		Input.Hold("a");
 		Step();
 		Assert.Equal(9.5, Body.velocity.magnitude, 3);
@@ -144,7 +144,7 @@ public class GameTests
 	{
 		Load("GameScene");
 		Step();
-		Place(Local, 0, -284);
+		Place(Local, -150, -134);
 		SetVelocity(0, -200);
 		Step();
 		Assert.Contains("sound: Crash", Step());
