@@ -34,6 +34,25 @@ public class GameTests
 		return output.ToString();
 	}
 
+	static GameObject Local => ClientScene.localPlayer;
+	static GameObject Remote => GameObject.FindGameObjectsWithTag("Player").Single(p => p != Local);
+
+	static Rigidbody2D Body => Local.GetComponent<Rigidbody2D>();
+
+	static void Place(GameObject player, float x, float y)
+	{
+		player.transform.position = new Vector3(x, y);
+	}
+
+	static void SetVelocity(float x, float y)
+	{
+		Local.GetComponent<PlayerMovement>().setXVelocity(x);
+		Local.GetComponent<PlayerMovement>().setYVelocity(y);
+		Body.velocity = new Vector2(x, y);
+	}
+
+	static Vector3[] Spawns(string tag) => GameObject.FindGameObjectsWithTag(tag).Select(g => g.transform.position).ToArray();
+
 	[Fact]
 	public void IntroHoldsFadesAndLoadsTheNextScene()
 	{
@@ -60,25 +79,6 @@ public class GameTests
 		Step();
 		Assert.Equal("GameScene", Scenes.current);
 	}
-
-	static GameObject Local => ClientScene.localPlayer;
-	static GameObject Remote => GameObject.FindGameObjectsWithTag("Player").Single(p => p != Local);
-
-	static Rigidbody2D Body => Local.GetComponent<Rigidbody2D>();
-
-	static void Place(GameObject player, float x, float y)
-	{
-		player.transform.position = new Vector3(x, y);
-	}
-
-	static void SetVelocity(float x, float y)
-	{
-		Local.GetComponent<PlayerMovement>().setXVelocity(x);
-		Local.GetComponent<PlayerMovement>().setYVelocity(y);
-		Body.velocity = new Vector2(x, y);
-	}
-
-	static Vector3[] Spawns(string tag) => GameObject.FindGameObjectsWithTag(tag).Select(g => g.transform.position).ToArray();
 
 	[Fact]
 	public void JoiningPlayersAlternateTeamsOnTheirOwnSpawnsAndOneLobbyManagerStays()
