@@ -61,9 +61,12 @@ public class PlayerMovement : NetworkBehaviour {
 	private void init() {
 		if (isLocalPlayer) {
 			// A position exactly at the origin counts as not yet placed and is replaced by the
-			// synced position.
-			while (this.transform.position == Vector3.zero) {
+			// synced position; a client that has not had it yet tries again the next frame.
+			if (this.transform.position == Vector3.zero) {
 				this.transform.position = this.GetComponent<PlayerPositionSync> ().getSyncPosition ();
+			}
+			if (this.transform.position == Vector3.zero && !isServer) {
+				return;
 			}
 		}
 		if (isServer) {

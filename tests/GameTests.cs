@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.Networking;
 using Xunit;
@@ -84,7 +85,9 @@ public class GameTests
 	public void JoiningPlayersAlternateTeamsOnTheirOwnSpawnsAndOneLobbyManagerStays()
 	{
 		Load("GameScene");
-		Step();
+		// A host's own player that starts at the origin is placed all the same, and the step ends.
+		Place(Local, 0, 0);
+		Assert.True(Task.Run(() => Step()).Wait(10000));
 		Assert.False(Local.GetComponent<FlagPositionSync>().onRedTeam);
 		Assert.Contains(Local.transform.position, Spawns("SpawnLocationB"));
 		Assert.Equal(Color.blue, Local.GetComponent<SpriteRenderer>().color);
