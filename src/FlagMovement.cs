@@ -16,7 +16,7 @@ public class FlagMovement : MonoBehaviour
 		Vector3 currentPosition = transform.position;
 		if (Mathf.Abs(currentPosition.x - position.x) > .3f || Mathf.Abs(currentPosition.y - position.y) > .3f)
 		{
-			float angle = Mathf.Atan((currentPosition.y - position.y) / (currentPosition.x - position.x)) * 180 / Mathf.PI;
+			float angle = Mathf.Atan2(currentPosition.y - position.y, currentPosition.x - position.x) * 180 / Mathf.PI;
 			transform.rotation = Quaternion.Euler(0, 0, angle);
 			position = currentPosition;
 		}

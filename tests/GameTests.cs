@@ -234,7 +234,7 @@ public class GameTests
 		Place(Local, 400, 50);
 		Step(2);
 		Assert.Equal(Local.transform.position, redFlag.position);
-		Assert.Equal(Mathf.Atan(50 / -90f) * 180 / Mathf.PI, redFlag.rotation.eulerAngles.z, 3);
+		Assert.Equal(Mathf.Atan2(50, -90) * 180 / Mathf.PI, redFlag.rotation.eulerAngles.z, 3);
 		Assert.Contains(Object.FindObjectsOfType<FadesOut>(), f => f.GetComponent<SpriteRenderer>().color.r == 1 && f.GetComponent<SpriteRenderer>().color.b == 0);
 		Place(Local, -500, 0);
 		Step(2);
