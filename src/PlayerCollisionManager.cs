@@ -25,9 +25,9 @@ public class PlayerCollisionManager : NetworkBehaviour {
 
 
 
-			// The overlap can return this player's own collider when it is on the otherPlayers
-			// mask.
-			if (c.gameObject != this.gameObject) {
+			// Each pair is handled once, by the player with the lower instance id; this also skips
+			// this player's own collider, which the overlap returns when it is on the otherPlayers mask.
+			if (c.gameObject.GetInstanceID() > this.gameObject.GetInstanceID()) {
 				Vector2 other = c.transform.position;
 				Vector2 me = this.transform.position;
 				Vector2 halfway = (new Vector3(me.x + other.x, me.y + other.y) / 2);
