@@ -9,31 +9,31 @@ public class ParticleEmitterCustom : MonoBehaviour
 	void Start()
 	{
 		transform.rotation = getRandomAngle();
-		createBigExpolsion();
-		createMediumExpolsion();
-		createMediumExpolsion();
-		createSmallExpolsion();
-		createSmallExpolsion();
-		createSmallExpolsion();
-		createMediumExpolsion();
-		createMediumExpolsion();
-		createSmallExpolsion();
-		createSmallExpolsion();
-		createSmallExpolsion();
+		createBigExplosion();
+		createMediumExplosion();
+		createMediumExplosion();
+		createSmallExplosion();
+		createSmallExplosion();
+		createSmallExplosion();
+		createMediumExplosion();
+		createMediumExplosion();
+		createSmallExplosion();
+		createSmallExplosion();
+		createSmallExplosion();
 		Invoke("destroyGameObject", 5);
 	}
 
-	public void createBigExpolsion()
+	public void createBigExplosion()
 	{
 		Instantiate(bigExplosion, transform.position, getRandomAngle());
 	}
 
-	public void createMediumExpolsion()
+	public void createMediumExplosion()
 	{
 		Instantiate(mediumExplosion, transform.position, getRandomAngle());
 	}
 
-	public void createSmallExpolsion()
+	public void createSmallExplosion()
 	{
 		Instantiate(smallExplosion, transform.position, getRandomAngle());
 	}
