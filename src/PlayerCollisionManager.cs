@@ -33,18 +33,18 @@ public class PlayerCollisionManager : NetworkBehaviour {
 				Vector2 halfway = (new Vector3(me.x + other.x, me.y + other.y) / 2);
 
 				// Direction from the midpoint toward this player, scaled to length 1.5.
-				Vector2 unitMediator = new Vector2(me.x - halfway.x, me.y - halfway.y).normalized * 1.5f;
-				Vector2 unitOpposite = (unitMediator * -1);
+				Vector2 towardMe = new Vector2(me.x - halfway.x, me.y - halfway.y).normalized * 1.5f;
+				Vector2 towardOther = (towardMe * -1);
 
-				// This is this player's own speed: the other player is pushed away with it, and
-				// this player with the other's speed.
-				float otherMagnitude = velocitySync.getMyRealVelocity().magnitude;
+				// The other player is pushed away with this player's speed, and this player with
+				// the other's speed.
+				float myMagnitude = velocitySync.getMyRealVelocity().magnitude;
 
-				c.gameObject.GetComponent<PlayerVelocitySync>().sendVelocity(unitOpposite * otherMagnitude);
+				c.gameObject.GetComponent<PlayerVelocitySync>().sendVelocity(towardOther * myMagnitude);
 
-				float myMagnitude = c.gameObject.GetComponent<PlayerVelocitySync> ().getMyRealVelocity().magnitude;
+				float otherMagnitude = c.gameObject.GetComponent<PlayerVelocitySync> ().getMyRealVelocity().magnitude;
 
-				velocitySync.sendVelocity (myMagnitude * unitMediator);
+				velocitySync.sendVelocity (otherMagnitude * towardMe);
 				GameObject spawned = Instantiate (customParticleEmiter, new Vector3(halfway.x, halfway.y, 0), Quaternion.identity) as GameObject;
 				NetworkServer.Spawn (spawned);
 
