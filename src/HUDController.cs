@@ -36,12 +36,12 @@ public class HUDController : MonoBehaviour
 		if (forRedTeam)
 		{
 			redPointsText.text = string.Empty + redPoints;
-			redBar.transform.localScale = new Vector3((float)(redPoints) / maxScore, 1, 1);
+			redBar.transform.localScale = new Vector3((float)redPoints / maxScore, 1, 1);
 		}
 		else
 		{
 			bluePointsText.text = string.Empty + bluePoints;
-			blueBar.transform.localScale = new Vector3((float)(bluePoints) / maxScore, 1, 1);
+			blueBar.transform.localScale = new Vector3((float)bluePoints / maxScore, 1, 1);
 		}
 	}
 

@@ -35,12 +35,12 @@ public class ParticleFade : MonoBehaviour
 			{
 				Destroy(gameObject);
 			}
-			float fadePercent = 1f - ((float)(counter - startFadeCounter)) / (0f + endFadeCounter - startFadeCounter);
+			float fadePercent = 1f - (float)(counter - startFadeCounter) / (endFadeCounter - startFadeCounter);
 			spriteRenderer.color = new Color(originalColor.r, originalColor.g, originalColor.b, fadePercent);
 		}
 		if (counter <= fullScaleCounter)
 		{
-			float scaleMultiplier = ((float)counter) / ((float)fullScaleCounter);
+			float scaleMultiplier = (float)counter / fullScaleCounter;
 			transform.localScale = new Vector3(maxScale * scaleMultiplier, maxScale * scaleMultiplier, 1);
 		}
 	}

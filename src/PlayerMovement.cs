@@ -225,8 +225,8 @@ public class PlayerMovement : NetworkBehaviour {
 		Vector2 target;
 		// The camera target leads the player by the velocity vector, so (3, 0) puts it 3 units to
 		// the right.
-		target = new Vector2(this.transform.position.x + (this.xVelocity * 1f), 
-		                     this.transform.position.y + (this.yVelocity * 1f));
+		target = new Vector2(this.transform.position.x + this.xVelocity, 
+		                     this.transform.position.y + this.yVelocity);
 		return target;
 	}
 
@@ -270,7 +270,7 @@ public class PlayerMovement : NetworkBehaviour {
 			}
 			usePowerUp.Play();
 		}
-		HUDController.setButton2Progress((float)button2Charge / (float)maxButton2Charge);
+		HUDController.setButton2Progress((float)button2Charge / maxButton2Charge);
 	}
 
 	private void tryToDie() {

@@ -39,7 +39,7 @@ public class PlayerVelocitySync : NetworkBehaviour {
 		// Reading the velocity marks it as consumed, so needToUpdateVelocity turns false until the
 		// server sets another.
 		localVelocityCounter = velocityCounter;
-		return 1f * newVelocity;
+		return newVelocity;
 	}
 
 	public Vector2 getMyRealVelocity() {

@@ -7,7 +7,7 @@ public class SwitchesSceneOnButtonPress : MonoBehaviour {
 
 	// Use this for initialization
 	public void Start () {
-		inputController = GameObject.Find("GameController").GetComponent<InputController>();;
+		inputController = GameObject.Find("GameController").GetComponent<InputController>();
 	}
 
 	void Update() {
