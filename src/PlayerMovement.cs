@@ -20,7 +20,7 @@ public class PlayerMovement : NetworkBehaviour {
 	public float propulsionSpeed = 10f;
 	public int maxButton2Charge = 200;
 	public int button2Charge;
-	private HUDController HUDController;
+	private HUDController hudController;
 	private AudioSource usePowerUp;
 	private AudioSource crash;
 	public GameObject particleEmitterWallBounce;
@@ -36,7 +36,7 @@ public class PlayerMovement : NetworkBehaviour {
 		this.velocitySync = this.GetComponent<PlayerVelocitySync> ();
 		this.rBody2D = this.GetComponent<Rigidbody2D>();
 		this.flagPositionSync = this.GetComponent<FlagPositionSync> ();
-		this.HUDController = GameObject.Find ("GameController").GetComponent<HUDController>();
+		this.hudController = GameObject.Find ("GameController").GetComponent<HUDController>();
 		if (isLocalPlayer){
 			Camera.main.GetComponent<CameraMovement>().toFollow = this;
 		}
@@ -270,7 +270,7 @@ public class PlayerMovement : NetworkBehaviour {
 			}
 			usePowerUp.Play();
 		}
-		HUDController.setButton2Progress((float)button2Charge / maxButton2Charge);
+		hudController.setButton2Progress((float)button2Charge / maxButton2Charge);
 	}
 
 	private void tryToDie() {
@@ -303,7 +303,7 @@ public class PlayerMovement : NetworkBehaviour {
 	}
 
 	private void tryToEndGame() {
-		if (this.HUDController.getGameShouldEnd ()) {
+		if (this.hudController.getGameShouldEnd ()) {
 			Destroy(GameObject.Find("LobbyManager"));
 			SceneManager.LoadScene("ValdeZoIntroScene");
 		}
