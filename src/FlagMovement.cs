@@ -4,7 +4,7 @@ public class FlagMovement : MonoBehaviour
 {
 	public GameObject flagPrefab;
 	public Color flagColor;
-	Vector3 position;
+	Vector3 lastPosition;
 	public Vector3 originalPosition;
 	GameObject playerWithFlag;
 	public bool redFlag;
@@ -14,11 +14,11 @@ public class FlagMovement : MonoBehaviour
 	void Update()
 	{
 		Vector3 currentPosition = transform.position;
-		if (Mathf.Abs(currentPosition.x - position.x) > .3f || Mathf.Abs(currentPosition.y - position.y) > .3f)
+		if (Mathf.Abs(currentPosition.x - lastPosition.x) > .3f || Mathf.Abs(currentPosition.y - lastPosition.y) > .3f)
 		{
-			float angle = Mathf.Atan2(currentPosition.y - position.y, currentPosition.x - position.x) * 180 / Mathf.PI;
+			float angle = Mathf.Atan2(currentPosition.y - lastPosition.y, currentPosition.x - lastPosition.x) * 180 / Mathf.PI;
 			transform.rotation = Quaternion.Euler(0, 0, angle);
-			position = currentPosition;
+			lastPosition = currentPosition;
 		}
 
 		GameObject flag = Instantiate(flagPrefab, transform.position, transform.rotation) as GameObject;
@@ -53,6 +53,6 @@ public class FlagMovement : MonoBehaviour
 	public bool getHeld()
 	{
 		Vector3 myPosition = transform.position;
-		return !(Mathf.Abs(myPosition.x - originalPosition.x) < .001f && Mathf.Abs(transform.position.y - originalPosition.y) < .001f);
+		return !(Mathf.Abs(myPosition.x - originalPosition.x) < .001f && Mathf.Abs(myPosition.y - originalPosition.y) < .001f);
 	}
 }
